@@ -28,7 +28,11 @@ class Handler(http.server.BaseHTTPRequestHandler):
         self.wfile.write(body)
 
     def do_POST(self):
-        body = self.rfile.read(int(self.headers.get("Content-Length", 0)))
+        length = int(self.headers.get("Content-Length", 0))
+        body = self.rfile.read(length)
+        if len(body) < length:
+            self.close_connection = True
+            return self.log_message("%s cut off: the client cancelled", self.requestline)
         if self.path.split("?")[0] != "/upload":
             return self.answer(404, b"not found")
         if self.server.key is not None and self.headers.get("ApiKey") != self.server.key:

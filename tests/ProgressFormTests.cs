@@ -9,6 +9,7 @@ using NUnit.Framework;
 using VelneLio.ClientLib;
 using VelneLio.WindowsClient.Code;
 using VelneLio.WindowsClient.Forms;
+using VelneLio.WindowsClient.Properties;
 
 namespace VelneLio.WindowsClient.Tests
 {
@@ -108,6 +109,31 @@ namespace VelneLio.WindowsClient.Tests
             string clipboard = Upload(form => ((Button)form.CancelButton).PerformClick(), "a.txt", "b.txt", "dir");
 
             Assert.IsNull(threadException);
+            Assert.AreEqual(ClipboardBefore, clipboard);
+        }
+
+        [Test]
+        public void CancelWhileUploadingShowsTheCanceledText()
+        {
+            // 20 MB that don't compress, so the transfer is still going at its first percentage.
+            byte[] content = new byte[20 << 20];
+            new Random(1).NextBytes(content);
+            File.WriteAllBytes(Path.Combine(folder, "large.bin"), content);
+            string lastProgressText = null;
+
+            string clipboard = Upload(form =>
+            {
+                Control progressLabel = form.Controls["progressLabel"];
+                progressLabel.TextChanged += (sender, e) =>
+                {
+                    if (progressLabel.Text == string.Format(Resources.Str_ProgressForm_UploadingPercent, 0))
+                        ((Button)form.CancelButton).PerformClick();
+                };
+                form.FormClosed += (sender, e) => lastProgressText = progressLabel.Text;
+            }, "large.bin");
+
+            Assert.IsNull(threadException);
+            Assert.AreEqual(Resources.Str_ProgressForm_UploadingCanceled, lastProgressText);
             Assert.AreEqual(ClipboardBefore, clipboard);
         }
 
