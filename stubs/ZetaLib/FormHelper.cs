@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using ZetaLib.Core.Common;
 
 namespace ZetaLib.Windows.Common
 {
@@ -35,7 +36,7 @@ namespace ZetaLib.Windows.Common
             else if (value is DateTime)
                 key.SetValue(name, ((DateTime)value).ToString("o", CultureInfo.InvariantCulture));
             else
-                key.SetValue(name, Convert.ToString(value, CultureInfo.InvariantCulture));
+                key.SetValue(name, ConvertHelper.ToString(value));
             key.Flush();
         }
     }
