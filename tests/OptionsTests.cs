@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Reflection;
 using NUnit.Framework;
 using VelneLio.WindowsClient.Code;
 using VelneLio.WindowsClient.Properties;
@@ -69,6 +70,15 @@ namespace VelneLio.WindowsClient.Tests
             Assert.AreEqual(Resources.Str_Description_ProxyAddress, property.Description);
             Assert.IsNotEmpty(property.DisplayName);
             Assert.IsNotEmpty(property.Description);
+        }
+
+        [Test]
+        public void OnlineCommandUrlIsHttps()
+        {
+            // The API key goes into this URL's query; the rest of it needs an entry assembly,
+            // which nunit-console's test domain lacks.
+            MethodInfo getOnlineCommandUrl = typeof(Options).GetMethod("GetOnlineCommandUrl", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.AreEqual("https://www.fileshare.example/Dispatch.aspx?Cmd=help&{DefaultAppParams}", getOnlineCommandUrl.Invoke(null, new object[] { " help " }));
         }
 
         [Test]

@@ -80,7 +80,8 @@ namespace VelneLio.WindowsClient.Code
                 var dt = File.GetLastWriteTime(a.Location);
                 dict["l"] = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
                 // The service key is sent in the query string of a browser URL, so whatever is
-                // stored in WebServiceApiKey leaves the machine with every command link.
+                // stored in WebServiceApiKey leaves the machine with every command link; the
+                // Dispatch address is https, so it is not sent in the clear.
                 dict["ApiKey"] = WebServiceApiKey;
                 dict["ClientVersionNo"] = ver.ToString();
                 dict["ClientVersionDate"] = dt.ToString();
@@ -118,7 +119,7 @@ namespace VelneLio.WindowsClient.Code
         [Browsable(false)]
         private static string DispatchBaseUrl
         {
-            get { return "http://www.fileshare.example/Dispatch.aspx"; }
+            get { return "https://www.fileshare.example/Dispatch.aspx"; }
         }
 
         public static Options Current

@@ -41,6 +41,7 @@ namespace VelneLio.WindowsClient.Forms
 		private WorkflowState internalWorkflowState = WorkflowState.Idle;
 		private VelneLioClient fsc;
 	    private string internalTempZipFilePath;
+	    private bool copiedUrlToClipboard;
 
         public ProgressForm(ListView filesListView, VelneLioInformation uploadInfo)
 		{
@@ -85,7 +86,7 @@ namespace VelneLio.WindowsClient.Forms
 				if (Options.Current.ShowUploadFinishedMessageBox)
 				{
 		            string message = Resources.Str_ProgressForm_SuccessfullyUploadedMsg;
-                    if (Options.Current.CopyUrlToClipboard)
+                    if (this.copiedUrlToClipboard)
                     {
                         message += Environment.NewLine;
                         message += Environment.NewLine;
@@ -389,8 +390,9 @@ namespace VelneLio.WindowsClient.Forms
                     try
                     {
                         // A clipboard failure is swallowed, so the upload still ends as
-                        // successful.
+                        // successful, but without the "copied" line.
                         Clipboard.SetText(e.Result.DownloadUrl);
+                        this.copiedUrlToClipboard = true;
                     }
                     catch (ExternalException)
                     {
