@@ -112,8 +112,7 @@ namespace VelneLio.WindowsClient.Code
             // value. The doubled braces emit a literal "{DefaultAppParams}" token, which
             // ShellExecute later replaces with the client parameters; a command like "help" gives
             // ".../Dispatch.aspx?Cmd=help&{DefaultAppParams}".
-            string url = string.Format("{0}?Cmd={1}&{{DefaultAppParams}}", DispatchBaseUrl, command.Trim());
-            return url;
+            return string.Format("{0}?Cmd={1}&{{DefaultAppParams}}", DispatchBaseUrl, command.Trim());
         }
 
         [Browsable(false)]
